@@ -91,7 +91,7 @@ namespace GooTorrent
                 // A match at index 0 stops the loop, as does a hit with no closing quote after it,
                 // which would make Substring and Remove throw; each pass removes the link text up
                 // to the quote so the next IndexOf finds a later one.
-                while (src.IndexOf(sMagnetPattern) > 0)
+                while (src.IndexOf(sMagnetPattern) > 0 && src.IndexOf("\"", src.IndexOf(sMagnetPattern)) > -1)
                 {
                     iStart = src.IndexOf(sMagnetPattern);
                     MagnetUrlList.Add(src.Substring(iStart, src.IndexOf("\"", iStart) - iStart));

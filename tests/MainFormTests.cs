@@ -64,6 +64,9 @@ namespace GooTorrent
             Assert.Equal(new[] { "magnet:?xt=urn:btih:3b2455", "magnet:?xt=urn:btih:8a1957" }, Links(frmMain.btnMagnets));
             Search("nothing");
             Assert.Empty(Links(frmMain.btnMagnets));
+            System.IO.File.WriteAllText("/tmp/p", "<body>\"magnet:?xt=urn:1\"magnet:?xt=urn:2</body>");
+            frmMain.wbbBrowser.Navigate("/tmp/p");
+            Assert.Equal(new[] { "magnet:?xt=urn:1" }, Links(frmMain.btnMagnets));
         }
 
         [Fact]
